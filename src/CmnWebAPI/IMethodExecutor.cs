@@ -1,0 +1,7 @@
+namespace CmnWebAPI
+{
+	public interface IMethodExecutor
+	{
+		TOutputParams ExecuteMethod<TInputParams, TOutputParams>(string methodName, TInputParams inputParams);
+	}
+}

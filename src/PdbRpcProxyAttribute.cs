@@ -1,0 +1,11 @@
+using System;
+
+namespace PdbUpdateComponentLib
+{
+	public sealed class PdbRpcProxyAttribute : Attribute
+	{
+		public PdbRpcProxyAttribute(Type proxiedInterface)
+		{
+		}
+	}
+}
