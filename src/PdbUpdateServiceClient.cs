@@ -144,8 +144,7 @@ namespace PdbUpdateComponentLib
 			// A short connect timeout keeps calls from blocking the desktop application for long
 			// when the service is not running.
 			m_Client.ConnectTimeoutMs = 500;
-			var executer = new CmdProcExecutor(m_Client);
-			Proxy = new PdbUpdateComponent_Proxy(executer);
+			Proxy = new PdbUpdateComponent_Proxy(new CmdProcExecutor(m_Client));
 		}
 
 		/// <summary>
